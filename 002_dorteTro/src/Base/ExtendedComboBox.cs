@@ -1,0 +1,79 @@
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows;
+using System.ComponentModel;
+using System.Collections.ObjectModel;
+using System;
+using System.Windows.Data;
+using System.Reflection;
+
+namespace dorteTro.Base
+{
+    /// <summary>
+    /// Combo box whose choices come from the semicolon-separated TranslationItems, each run through
+    /// the translator.
+    /// </summary>
+    public class ExtendedComboBox : ComboBox
+    {
+        public ExtendedComboBox()
+            : base() 
+        {
+            this.Loaded += ExtendedComboBox_Loaded;
+        }
+
+        private void ExtendedComboBox_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Skipped in the designer, where binding data and the translator are not available.
+            if (DesignerProperties.GetIsInDesignMode(this)) return;
+            
+            BindingExpression B = this.GetBindingExpression(Selector.SelectedItemProperty);
+
+            object data = B != null ? B.DataItem : null;
+
+            string current = "";
+
+            if (data != null)
+            {
+                // Reads the bound value by reflection, so the binding path must be one property
+                // name on the data item; a dotted path finds no property.
+                object O = data.GetType().GetProperty(B.ParentBinding.Path.Path).GetValue(data, null);
+                if (O != null)
+                {
+                    current = O.ToString();
+
+                }
+            }
+
+            Collection<string> o = new Collection<string>();
+
+            // Example: "Yes;No" gives two items; an empty segment is passed to the translator as
+            // well. A null TranslationItems throws here.
+            foreach (string s in TranslationItems.Split(";".ToCharArray()))
+            {
+
+                o.Add(dorteTro.Tools.Translator.Translate(s, ""));
+            }
+            this.ItemsSource = o;
+
+
+            // The bound value is compared with the translated text, so it is selected only when it
+            // stores the translated string.
+            foreach (string item in this.Items)
+            {
+                if (item == current)
+                    this.SelectedItem = item;
+            }
+        }
+
+        public static readonly DependencyProperty TranslationItemsProperty = DependencyProperty.Register("TranslationItems", typeof(string), typeof(ExtendedComboBox), null);
+        public string TranslationItems
+        {
+            get { return (string)GetValue(TranslationItemsProperty); }
+            set { SetValue(TranslationItemsProperty, value); }
+        }
+
+
+        
+   
+    }
+}
