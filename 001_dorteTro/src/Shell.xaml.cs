@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel.Composition;
-using System.Runtime.InteropServices.Automation;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Controls;
@@ -8,7 +7,6 @@ using System.Windows.Media.Animation;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
-using dorteTro.Base.Events;
 
 
 

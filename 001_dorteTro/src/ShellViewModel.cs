@@ -18,7 +18,6 @@ namespace dorteTro
     using System.Linq;
     using System.Reflection;
     using dorteTro.Base;
-    using dorteTro.Tier_1_Presentation_Layer.dorteTro.Base;
     using System.Net.NetworkInformation;
     using System.Windows.Browser;
     using dorteTro.Tools;

@@ -9,7 +9,7 @@ using dorteTro.Tools;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.Events;
-using dorteTro.Infrastructure.Contracts.Services;
+using dorteTro.Infrastructure.Contracts.ServiceContracts;
 using dorteTro.Infrastructure.Contracts.Models;
 using System.Reflection;
 using dorteTro.Infrastructure.Contracts.Events;

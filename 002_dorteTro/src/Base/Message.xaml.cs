@@ -13,7 +13,7 @@ namespace dorteTro.Base
         /// </summary>
         private bool Storage;
 
-        public Message(System.Action action, string messagetext, string caption, params string[] messageparams)
+        public Message(System.Action action, string messagetext, string caption = "", params string[] messageparams)
         {
             InitializeComponent();
             

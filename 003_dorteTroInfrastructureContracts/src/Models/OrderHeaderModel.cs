@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.ComponentModel;
-using dorteTro.Infrastructure.Contracts.Models.Errors;
 using System.Xml.Serialization;
 using System.Windows;
 /*

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Windows.Data;
 using System.Globalization;
 using System.Windows;
-using dorteTro.Infrastructure.Contracts.Models.Errors;
 using System.Xml.Serialization;
 /*
  * OrderModel.cs ... contains properties describing the order of a single product

@@ -7,6 +7,7 @@ namespace dorteTro.Infrastructure.Contracts.Models
     {
         MaximumShippingCost,
         TotalShippingCost,
-        TotalDimensionsPlusMaximumWeight
+        TotalDimensionsPlusMaximumWeight,
+        ByCartWeight
     }
 }

@@ -2,7 +2,6 @@ using System.ComponentModel.Composition;
 using System.Windows;
 using dorteTro.Infrastructure.Contracts.Models;
 using Microsoft.Practices.Prism.Regions;
-using dorteTro.Infrastructure.Contracts.Constants;
 
 namespace dorteTro.Infrastructure.Contracts.ServiceContracts
 {

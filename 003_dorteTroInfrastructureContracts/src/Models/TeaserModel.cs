@@ -1,0 +1,6 @@
+namespace dorteTro.Infrastructure.Contracts.Models
+{
+    public class TeaserModel
+    {
+    }
+}

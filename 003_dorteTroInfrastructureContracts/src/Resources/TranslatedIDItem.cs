@@ -1,0 +1,6 @@
+namespace dorteTro.Infrastructure.Contracts.Resources
+{
+    public class TranslatedIDItem
+    {
+    }
+}
