@@ -67,7 +67,8 @@ namespace Microsoft.Practices.Prism.MefExtensions.Modularity
     }
 
     /// <summary>
-    /// Loads every WhenAvailable module after the modules it depends on. A failure that no
+    /// Gets the package of every WhenAvailable module at once, and initializes each module once
+    /// its package is there and the modules it depends on are initialized. A failure that no
     /// LoadModuleCompleted handler marks handled is thrown on the dispatcher, where it becomes the
     /// application's unhandled exception.
     /// </summary>
@@ -76,8 +77,8 @@ namespace Microsoft.Practices.Prism.MefExtensions.Modularity
     {
         private readonly IModuleCatalog moduleCatalog;
         private readonly AggregateCatalog aggregateCatalog;
-        private readonly List<ModuleInfo> started = new List<ModuleInfo>();
-        private readonly List<string> loaded = new List<string>();
+        private readonly Dictionary<ModuleInfo, byte[]> packages = new Dictionary<ModuleInfo, byte[]>();
+        private readonly List<string> initialized = new List<string>();
 
         [ImportingConstructor]
         public MefModuleManager(IModuleCatalog moduleCatalog, AggregateCatalog aggregateCatalog)
@@ -96,35 +97,49 @@ namespace Microsoft.Practices.Prism.MefExtensions.Modularity
 
         public void Run()
         {
-            foreach (ModuleInfo module in moduleCatalog.Modules.Where(m => m.InitializationMode == InitializationMode.WhenAvailable
-                && !started.Contains(m) && m.DependsOn.All(loaded.Contains)).ToList())
+            foreach (ModuleInfo module in moduleCatalog.Modules.Where(m => m.InitializationMode == InitializationMode.WhenAvailable).ToList())
             {
-                started.Add(module);
-                MefXapModuleTypeLoader.Load(module, Offline,
-                    () => { if (ModuleDownloadProgressChanged != null) ModuleDownloadProgressChanged(this, new ModuleDownloadProgressChangedEventArgs(module, 100)); },
-                    (package, error) => Loaded(module, package, error));
+                ModuleInfo m = module;
+                MefXapModuleTypeLoader.Load(m, Offline,
+                    () => { if (ModuleDownloadProgressChanged != null) ModuleDownloadProgressChanged(this, new ModuleDownloadProgressChangedEventArgs(m, 100)); },
+                    (package, error) =>
+                    {
+                        if (error != null)
+                            Completed(m, error);
+                        else
+                            packages.Add(m, package);
+                        InitializeReadyModules();
+                    });
             }
         }
 
-        private void Loaded(ModuleInfo module, byte[] package, Exception error)
+        private void InitializeReadyModules()
         {
-            if (error == null)
+            ModuleInfo module;
+            while ((module = packages.Keys.FirstOrDefault(m => m.DependsOn.All(initialized.Contains))) != null)
             {
+                byte[] package = packages[module];
+                packages.Remove(module);
+                Exception error = null;
                 try
                 {
                     Initialize(module, package);
-                    loaded.Add(module.ModuleName);
+                    initialized.Add(module.ModuleName);
                 }
                 catch (Exception e)
                 {
                     error = e is TargetInvocationException ? e.InnerException : e;
                 }
+                Completed(module, error);
             }
+        }
+
+        private void Completed(ModuleInfo module, Exception error)
+        {
             LoadModuleCompletedEventArgs args = new LoadModuleCompletedEventArgs(module, error);
             if (LoadModuleCompleted != null) LoadModuleCompleted(this, args);
             if (error != null && !args.IsErrorHandled)
-                throw new InvalidOperationException("Failed to load module " + module.ModuleName + ": " + error.Message, error);
-            Run();
+                Deployment.Current.Dispatcher.BeginInvoke(() => { throw new InvalidOperationException("Failed to load module " + module.ModuleName + ": " + error.Message, error); });
         }
 
         /// <summary>

@@ -149,6 +149,8 @@ namespace dorteTro.Tools
             // DeleteFile takes and releases the lock itself, so it must run before Lock here.
             DeleteFile(Target);
             Lock();
+            Source = Source.ToUpper(new CultureInfo("de-DE"));
+            Target = Target.ToUpper(new CultureInfo("de-DE"));
 
             if (fso.FileExists(Source))
                 fso.CopyFile(Source, Target);
@@ -159,6 +161,7 @@ namespace dorteTro.Tools
         public static void DeleteFile(string FileName)
         {
             Lock();
+            FileName = FileName.ToUpper(new CultureInfo("de-DE"));
 
             if (!HasStorage)
             {
@@ -275,11 +278,12 @@ namespace dorteTro.Tools
         }
 
         /// <summary>
-        /// Checks the name as given, without upper-casing, unlike the save and read methods.
+        /// Upper-cases the name like the save and read methods, so it finds what they stored.
         /// </summary>
         public static Boolean FileExists(string FileName)
         {
             Lock();
+            FileName = FileName.ToUpper(new CultureInfo("de-DE"));
 
             if (!HasStorage)
             {
@@ -429,8 +433,8 @@ namespace dorteTro.Tools
         }
 
         /// <summary>
-        /// Any query part after "?" is cut off the key before saving; each stream is closed and the
-        /// dictionary is emptied afterwards.
+        /// Each key is saved under its file name: any query part after "?" and any folders before
+        /// the name are cut off. Each stream is closed and the dictionary is emptied afterwards.
         /// </summary>
         public static void SaveModuls(Dictionary<string, MemoryStream> ModulStreams)
         {
@@ -444,7 +448,7 @@ namespace dorteTro.Tools
             foreach (string fn in ModulStreams.Keys)
             {
                 MemoryStream ms = ModulStreams[fn];
-                string fname = fn.Split("?".ToCharArray())[0];
+                string fname = Path.GetFileName(fn.Split("?".ToCharArray())[0]);
                 SaveStreamWithOutLock(fname, ms);
 
             }

@@ -88,6 +88,7 @@ namespace dorteTro.Base.Tools
             // The translator gets the model only after all values are read, so it sees the loaded
             // language and settings.
             dorteTro.Tools.Translator.subdealer = subdealer;
+            AdressShippingModel.Translator = new dorteTro.Tools.Translator();
 
             if (Done != null)
                 Done(this, null);
