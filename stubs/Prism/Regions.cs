@@ -34,7 +34,6 @@ namespace Microsoft.Practices.Prism.Regions
         private readonly List<object> activeViews = new List<object>();
 
         public string Name { get; set; }
-        public IEnumerable<object> Views { get { return views.Values; } }
         public IEnumerable<object> ActiveViews { get { return activeViews; } }
 
         /// <summary>A name already in use throws.</summary>

@@ -70,13 +70,12 @@ namespace System.Windows.Controls
         }
     }
 
-    /// <summary>The SDK's dialog window; nothing is drawn, Show only marks it open.</summary>
+    /// <summary>The SDK's dialog window; nothing is drawn, so Show does nothing.</summary>
     public class ChildWindow : ContentControl
     {
         public object Title { get; set; }
         public bool? DialogResult { get; set; }
-        public bool IsOpen { get; private set; }
-        public void Show() { IsOpen = true; }
+        public void Show() { }
     }
 
     public class ScrollViewer : ContentControl
