@@ -2,10 +2,12 @@
 // app the page's query string, the out-of-browser flag and icon and the address it was loaded from,
 // answers its web requests from a folder (LocalServer), creates App, raises Startup on the
 // dispatcher thread and pumps it until nothing is pending, then raises Exit. It prints what the
-// page shows: message boxes, navigations, script calls and the RootVisual tree, and the files of
-// the application's isolated store after exit (--clear-storage empties it before the start).
+// page shows: message boxes, navigations, script calls, the RootVisual tree and the shell's loading
+// block, and the files of the application's isolated store after exit (--clear-storage empties it
+// before the start).
 using System;
 using System.IO.IsolatedStorage;
+using System.Linq;
 using System.Windows;
 using System.Windows.Browser;
 using System.Windows.Media;
@@ -16,7 +18,7 @@ namespace dorteTro.Host
     {
         public static int Main(string[] args)
         {
-            string query = "", icon = "icon_64_12.png", server = "stubs/Host/server";
+            string query = "", icon = "icon_64_12.png", server = System.IO.Path.Combine(AppContext.BaseDirectory, "server");
             bool oob = false, update = false, clear = false;
             for (int i = 0; i < args.Length; i++)
             {
@@ -54,6 +56,10 @@ namespace dorteTro.Host
             Deployment.Current.Dispatcher.Run();
             Console.WriteLine("RootVisual:");
             Print(app.RootVisual, "  ");
+            System.Windows.Controls.Grid root = app.RootVisual as System.Windows.Controls.Grid;
+            ShellViewModel shell = root == null ? null : root.Children.OfType<FrameworkElement>().Select(c => c.DataContext).OfType<ShellViewModel>().FirstOrDefault();
+            if (shell != null)
+                Console.WriteLine("Loading block: Percentage " + shell.Percentage + ", ModulName " + shell.ModulName + ", Visible " + shell.Visible);
             Deployment.Current.Dispatcher.BeginInvoke(app.RaiseExit);
             Deployment.Current.Dispatcher.Run();
             using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())

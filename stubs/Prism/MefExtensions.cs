@@ -144,7 +144,8 @@ namespace Microsoft.Practices.Prism.MefExtensions.Modularity
 
         /// <summary>
         /// Adds the package's assemblies to the aggregate catalog, then creates the module type
-        /// through the container, filling its constructor from the container's exports.
+        /// through the container, filling its constructor from the container's exports. Without a
+        /// ModuleType it is the IModule class named as the module, in the package or loaded.
         /// </summary>
         private void Initialize(ModuleInfo module, byte[] package)
         {
@@ -158,8 +159,9 @@ namespace Microsoft.Practices.Prism.MefExtensions.Modularity
                     assemblies.Add(assembly);
                     aggregateCatalog.Catalogs.Add(new AssemblyCatalog(assembly));
                 }
-            Type type = string.IsNullOrEmpty(module.ModuleType) ? null : Type.GetType(module.ModuleType,
-                name => assemblies.Concat(AppDomain.CurrentDomain.GetAssemblies()).FirstOrDefault(a => a.GetName().Name == name.Name), null, false);
+            IEnumerable<Assembly> candidates = assemblies.Concat(AppDomain.CurrentDomain.GetAssemblies());
+            Type type = !string.IsNullOrEmpty(module.ModuleType) ? Type.GetType(module.ModuleType, name => candidates.FirstOrDefault(a => a.GetName().Name == name.Name), null, false)
+                : candidates.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == module.ModuleName && typeof(IModule).IsAssignableFrom(t));
             if (type == null)
                 throw new TypeLoadException("The package " + module.Ref + " holds no module type '" + module.ModuleType + "'.");
             ConstructorInfo constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Linq;
 using System.Windows;
@@ -20,7 +22,28 @@ namespace dorteTro.Tests
     public class StartTests
     {
         const string Dealer12 = "<DealerNumber>100</DealerNumber><Number>12</Number><Name>Foto Muster</Name><ContactCity>Berlin</ContactCity><AGBLink>https://shop.example/agb</AGBLink>";
-        const string ModuleA = "<ModuleInfo ModuleName=\"A\" InitializationMode=\"WhenAvailable\" Ref=\"A.xap\" ModuleType=\"X.A, X\" />";
+        const string CatalogA = "<ModuleInfo ModuleName=\"A\" InitializationMode=\"WhenAvailable\" Ref=\"A.xap\" ModuleType=\"dorteTro.Tests.StartTests+ModuleA, dorteTro.Tests\" />";
+        static readonly List<string> Started = new List<string>();
+
+        /// <summary>The modules the catalogs name, as the server's packages would hold them.</summary>
+        public class ImagingModul : IModule
+        {
+            public void Initialize() { Started.Add("ImagingModul"); }
+        }
+
+        public class ModuleA : IModule
+        {
+            [ImportingConstructor]
+            public ModuleA(IEventAggregator events) { events.GetEvent<ShowCartEvent>().Subscribe(s => Started.Add("ShowCart")); }
+            public void Initialize() { Started.Add("A"); }
+        }
+
+        static void WriteModulePackages()
+        {
+            Started.Clear();
+            TestHost.Write("deploy.example/client/A.xap/AppManifest.xaml", "<Deployment />");
+            TestHost.Write("deploy.example/client/dorteTro.Moduls.Imaging_2.0.xap/AppManifest.xaml", "<Deployment />");
+        }
 
         /// <summary>BootStrapper with a window on its container.</summary>
         class ProbeBootStrapper : BootStrapper
@@ -114,7 +137,7 @@ namespace dorteTro.Tests
         public void BootStrapper_builds_the_catalog_for_the_dealer()
         {
             TestHost.Reset("modus=colors");
-            TestHost.WritePackage(12, Dealer12, catalog: ModuleA + "<ModuleInfo ModuleName=\"B\" Ref=\"B.xap\" InitializationMode=\"OnDemand\"><ModuleInfo.DependsOn><String>A</String></ModuleInfo.DependsOn></ModuleInfo>");
+            TestHost.WritePackage(12, Dealer12, catalog: CatalogA + "<ModuleInfo ModuleName=\"B\" Ref=\"B.xap\" InitializationMode=\"OnDemand\"><ModuleInfo.DependsOn><String>A</String></ModuleInfo.DependsOn></ModuleInfo>");
             SubDealerModel subdealer = LoadDealer();
             Application.Current.RootVisual = new Grid();
             ProbeBootStrapper bootstrapper = new ProbeBootStrapper(subdealer);
@@ -130,32 +153,37 @@ namespace dorteTro.Tests
             Assert.True(FileManager.FileExists("colors_debug.xaml"));
 
             TestHost.Reset();
-            TestHost.WritePackage(12, Dealer12, catalog: ModuleA);
+            TestHost.WritePackage(12, Dealer12, catalog: CatalogA);
+            WriteModulePackages();
             bootstrapper = new ProbeBootStrapper(LoadDealer());
             Application.Current.RootVisual = new Grid();
+            Application.Current.Host.Source = new Uri("https://deploy.example/client/");
             TestHost.Pump(bootstrapper.Run);
             Assert.DoesNotContain(bootstrapper.Exposed.GetExportedValue<IModuleCatalog>().Modules, m => m.ModuleName == "EditorsModul");
+            Assert.Equal(new[] { "ImagingModul", "A" }, Started);
         }
 
         [Fact]
         public void Reorder_takes_the_dealer_from_the_downloaded_order()
         {
             TestHost.Reset("reorder=7", iconDealer: 99);
-            TestHost.WritePackage(12, Dealer12);
+            TestHost.WritePackage(12, Dealer12, catalog: CatalogA);
+            WriteModulePackages();
             TestHost.Write("shop.example/shop/orderxml/7", Serialisation.Serialize(new OrderHeaderModel { Sender = new SubDealerDataModel { SubDealerID = 12 } }));
 
             App app = TestHost.StartApp();
 
             Shell shell = (Shell)((Grid)app.RootVisual).Children.Single();
             Assert.IsType<ShellViewModel>(shell.DataContext);
+            Assert.Equal(new[] { "ImagingModul", "A", "ShowCart" }, Started);
         }
 
         [Fact]
         public void ShellViewModel_follows_loading_progress_and_busy_cursor()
         {
             TestHost.Reset();
-            TestHost.WritePackage(12, Dealer12, catalog: ModuleA);
-            TestHost.Write("deploy.example/client/dorteTro.Moduls.Imaging_2.0.xap/AppManifest.xaml", "<Deployment />");
+            TestHost.WritePackage(12, Dealer12, catalog: CatalogA);
+            WriteModulePackages();
             SubDealerModel subdealer = LoadDealer();
             Application app = Application.Current;
             app.RootVisual = new Grid();
@@ -190,7 +218,7 @@ namespace dorteTro.Tests
         public void Downloaded_module_packages_are_stored_at_exit_under_their_file_name()
         {
             TestHost.Reset();
-            TestHost.WritePackage(12, Dealer12, catalog: ModuleA);
+            TestHost.WritePackage(12, Dealer12, catalog: CatalogA);
             TestHost.Write("deploy.example/client/A.xap/AppManifest.xaml", "<Deployment />");
 
             App app = TestHost.StartApp();
