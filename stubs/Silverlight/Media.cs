@@ -1,6 +1,7 @@
 // Stand-in for Silverlight 5's System.Windows.Media, .Media.Animation and .Media.Imaging: values
 // are kept, nothing is drawn or animated. Real work only where a result is computed through it:
-// a rotation turns points, and BitmapSource.SetSource reads a PNG's pixel size from its header.
+// a rotation turns points, and BitmapSource.SetSource takes PNG and JPEG only and reads a PNG's
+// pixel size from its header.
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Controls;
@@ -92,12 +93,18 @@ namespace System.Windows.Media.Imaging
         public int PixelWidth { get; private set; }
         public int PixelHeight { get; private set; }
 
-        /// <summary>Takes the image's pixel size from a PNG header; other data gives 0 by 0.</summary>
+        /// <summary>
+        /// Takes PNG and JPEG only, as Silverlight does, and throws for other data (told by its
+        /// first bytes). A PNG's pixel size comes from its header; a JPEG gives 0 by 0.
+        /// </summary>
         public void SetSource(Stream streamSource)
         {
             byte[] header = new byte[24];
             int read = streamSource.Read(header, 0, header.Length);
-            if (read == 24 && header[1] == 'P' && header[2] == 'N' && header[3] == 'G')
+            bool png = read >= 4 && header[0] == 0x89 && header[1] == 'P' && header[2] == 'N' && header[3] == 'G';
+            if (!png && !(read >= 3 && header[0] == 0xFF && header[1] == 0xD8 && header[2] == 0xFF))
+                throw new NotSupportedException("The data is neither a PNG nor a JPEG image.");
+            if (png && read == 24)
             {
                 PixelWidth = header[16] << 24 | header[17] << 16 | header[18] << 8 | header[19];
                 PixelHeight = header[20] << 24 | header[21] << 16 | header[22] << 8 | header[23];

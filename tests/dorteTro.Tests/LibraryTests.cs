@@ -177,6 +177,7 @@ namespace dorteTro.Tests
         public void ResourceImages_reads_icons_from_the_stored_icon_set()
         {
             TestHost.Reset();
+            Assert.Equal(0, new ResourceImages().icon_lupe.PixelWidth); // no icon set stored: nothing is cached
             FileManager.SaveBytes("iconset.zip", TestHost.Zip(new Dictionary<string, byte[]> { { "icon_lupe.png", TestHost.Png(16, 8) } }));
             ResourceImages images = new ResourceImages();
 
@@ -208,6 +209,10 @@ namespace dorteTro.Tests
             FileManager.SaveBytes("p1.cache", TestHost.Png(4, 2));
             OfflineImage image = new OfflineImage { Location = "https://deploy-storage.example/resources/p1.png" };
             Assert.Equal(2, ((BitmapImage)image.image.Source).PixelHeight);
+            FileManager.SaveBytes("p2.cache", System.Text.Encoding.UTF8.GetBytes("kein Bild"));
+            image = new OfflineImage { Location = "https://deploy-storage.example/resources/p2.png" };
+            Assert.Equal(0, ((BitmapImage)image.image.Source).PixelHeight);
+            Assert.False(FileManager.FileExists("p2.cache"));
         }
     }
 }

@@ -71,7 +71,7 @@ namespace dorteTro.Tests
         public static byte[] Png(int width, int height)
         {
             byte[] png = new byte[32];
-            Encoding.ASCII.GetBytes("\u0089PNG\r\n\u001a\n").CopyTo(png, 0);
+            Encoding.Latin1.GetBytes("\u0089PNG\r\n\u001a\n").CopyTo(png, 0);
             BitConverter.GetBytes(width).Reverse().ToArray().CopyTo(png, 16);
             BitConverter.GetBytes(height).Reverse().ToArray().CopyTo(png, 20);
             return png;

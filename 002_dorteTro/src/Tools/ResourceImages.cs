@@ -84,7 +84,7 @@ namespace dorteTro.Tools
 
         public static Stream GetStream()
         {
-            return FileManager.GetMemoryStream("iconset.zip");
+            return FileManager.FileExists("iconset.zip") ? FileManager.GetMemoryStream("iconset.zip") : null;
         }
 
 
