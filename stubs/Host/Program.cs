@@ -10,6 +10,7 @@ using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Windows;
 using System.Windows.Browser;
+using System.Windows.Controls;
 using System.Windows.Media;
 
 namespace dorteTro.Host
@@ -56,7 +57,7 @@ namespace dorteTro.Host
             Deployment.Current.Dispatcher.Run();
             Console.WriteLine("RootVisual:");
             Print(app.RootVisual, "  ");
-            System.Windows.Controls.Grid root = app.RootVisual as System.Windows.Controls.Grid;
+            Grid root = app.RootVisual as Grid;
             ShellViewModel shell = root == null ? null : root.Children.OfType<FrameworkElement>().Select(c => c.DataContext).OfType<ShellViewModel>().FirstOrDefault();
             if (shell != null)
                 Console.WriteLine("Loading block: Percentage " + shell.Percentage + ", ModulName " + shell.ModulName + ", Visible " + shell.Visible);

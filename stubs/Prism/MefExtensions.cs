@@ -163,7 +163,7 @@ namespace Microsoft.Practices.Prism.MefExtensions.Modularity
             Type type = !string.IsNullOrEmpty(module.ModuleType) ? Type.GetType(module.ModuleType, name => candidates.FirstOrDefault(a => a.GetName().Name == name.Name), null, false)
                 : candidates.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == module.ModuleName && typeof(IModule).IsAssignableFrom(t));
             if (type == null)
-                throw new TypeLoadException("The package " + module.Ref + " holds no module type '" + module.ModuleType + "'.");
+                throw new TypeLoadException("The package " + module.Ref + " holds no module type '" + (string.IsNullOrEmpty(module.ModuleType) ? module.ModuleName : module.ModuleType) + "'.");
             ConstructorInfo constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
             MethodInfo getExportedValue = typeof(ExportProvider).GetMethod("GetExportedValue", Type.EmptyTypes);
             object[] arguments = constructor.GetParameters().Select(p => getExportedValue.MakeGenericMethod(p.ParameterType).Invoke(Container, null)).ToArray();
