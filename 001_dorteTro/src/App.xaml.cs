@@ -133,9 +133,8 @@ namespace dorteTro {
 
 
             Subdealer = new SubDealerModel();
-            // Convert.ToInt16 limits the id to -32768..32767 and throws on anything that is not
-            // numeric.
-            Subdealer.Data.SubDealerID = (int)Convert.ToInt16(subdealer);
+            // Convert.ToInt32 throws on anything that is not numeric.
+            Subdealer.Data.SubDealerID = Convert.ToInt32(subdealer);
             StartClientDownload();
         }
 
@@ -173,10 +172,11 @@ namespace dorteTro {
 
         /// <summary>
         /// Starts two independent downloads. Nothing orders them, so thumbnails can arrive before
-        /// or after the order XML.
+        /// or after the order XML; both fill the model created here.
         /// </summary>
         private void Reorder(int lOrderid)
         {
+            Subdealer = new SubDealerModel();
             WebClient wc = new WebClient();
             wc.Encoding = System.Text.Encoding.UTF8;
             wc.OpenReadCompleted += new OpenReadCompletedEventHandler(this.wc_OpenReadCompleted);
@@ -189,16 +189,13 @@ namespace dorteTro {
 
         #region DownloadXml
         /// <summary>
-        /// If the download fails or the XML does not deserialize, the app stays on nothing and
-        /// never starts.
+        /// If the download fails or the XML does not deserialize, the error goes to
+        /// Application_UnhandledException, which logs and shows it; the app does not start.
         /// </summary>
         private void wc_OpenReadCompleted(object sender, OpenReadCompletedEventArgs e)
         {
             if(e.Error == null)
             {
-                // This replaces any Subdealer created earlier. Thumbnails added before this point
-                // are lost with the old model.
-                Subdealer = new SubDealerModel();
                 Subdealer.ReorderModel = (OrderHeaderModel)Tools.Serialisation.Deserialize(typeof(OrderHeaderModel), e.Result);
                 if (Subdealer.ReorderModel == null)
                     return;
@@ -206,12 +203,13 @@ namespace dorteTro {
                 Subdealer.Data.SubDealerID = Subdealer.ReorderModel.Sender.SubDealerID;
                 StartClientDownload();
             }
+            else
+                throw e.Error;
         }
 
         /// <summary>
         /// Unzips the thumbnails into Subdealer.Thumbs, keyed by file name without folders. Every
-        /// error, including a Subdealer that does not exist yet or a duplicate name, is swallowed,
-        /// and loading stops at that entry.
+        /// error, such as a duplicate name, is swallowed, and loading stops at that entry.
         /// </summary>
         private void wct_OpenReadCompleted(object sender, OpenReadCompletedEventArgs e)
         {
@@ -290,16 +288,6 @@ namespace dorteTro {
                 
             }
 
-
-            // An active dealer with a "NotActive" link is also redirected in the browser, but the
-            // bootstrapper still runs.
-            if (Subdealer.Links.ContainsKey("NotActive"))
-            {
-                s = Subdealer.Links["NotActive"];
-                if (!Application.Current.IsRunningOutOfBrowser && !String.IsNullOrEmpty(s))
-                    HtmlPage.Window.Navigate(new Uri(s), "_self");
-
-            }
 
 
             // An empty HostUri keeps module Refs relative to the page. The installed app needs the

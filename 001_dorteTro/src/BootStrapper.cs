@@ -159,13 +159,11 @@ namespace dorteTro
         }
 
         /// <summary>
-        /// Copies the downloaded package into memory so it can be saved at exit. A single Read call
-        /// is assumed to return the whole stream.
+        /// Copies the downloaded package into memory so it can be saved at exit.
         /// </summary>
         void MefXapModuleTypeLoader_StreamNotSaved(object sender, OpenReadCompletedEventArgs e)
         {
-            byte[] buffer = new byte[e.Result.Length];
-            e.Result.Read(buffer, 0, (int)e.Result.Length);
+            byte[] buffer = new BinaryReader(e.Result).ReadBytes((int)e.Result.Length);
             MemoryStream m = new MemoryStream(buffer);
             SubDealerModel.AddModul(sender.ToString(), m);
         }
@@ -201,6 +199,7 @@ namespace dorteTro
                 
                 modulecatalog = ModuleCatalog.CreateFromXaml(sr.BaseStream);
             }
+            sr.Close();
 
             
             

@@ -34,7 +34,7 @@ namespace dorteTro.Tests
         public class ModuleA : IModule
         {
             [ImportingConstructor]
-            public ModuleA(IEventAggregator events) { events.GetEvent<ShowCartEvent>().Subscribe(s => Started.Add("ShowCart")); }
+            public ModuleA(IEventAggregator events, SubDealerModel subdealer) { events.GetEvent<ShowCartEvent>().Subscribe(s => Started.Add("ShowCart " + subdealer.Thumbs.Count)); }
             public void Initialize() { Started.Add("A"); }
         }
 
@@ -131,6 +131,13 @@ namespace dorteTro.Tests
 
             Assert.Equal(new[] { "MessageBox: Geschlossen", "Navigate: https://shop.example/closed (_self)" }, SilverlightHost.Shown);
             Assert.DoesNotContain(((Grid)app.RootVisual).Children, c => c is Shell);
+
+            TestHost.Reset();
+            TestHost.WritePackage(12, Dealer12 + "<NotActiveLink>https://shop.example/closed</NotActiveLink>");
+            WriteModulePackages();
+            app = TestHost.StartApp();
+            Assert.Empty(SilverlightHost.Shown); // an active dealer stays in the shop
+            Assert.IsType<Shell>(((Grid)app.RootVisual).Children.Single());
         }
 
         [Fact]
@@ -169,13 +176,16 @@ namespace dorteTro.Tests
             TestHost.Reset("reorder=7", iconDealer: 99);
             TestHost.WritePackage(12, Dealer12, catalog: CatalogA);
             WriteModulePackages();
-            TestHost.Write("shop.example/shop/orderxml/7", Serialisation.Serialize(new OrderHeaderModel { Sender = new SubDealerDataModel { SubDealerID = 12 } }));
+            // A long order arrives after the thumbnails: the two downloads run side by side.
+            System.Threading.ThreadPool.SetMinThreads(4, 4);
+            TestHost.Write("shop.example/shop/orderxml/7", Serialisation.Serialize(new OrderHeaderModel { Sender = new SubDealerDataModel { SubDealerID = 12 } }) + new string(' ', 20000000));
+            TestHost.Write("shop.example/shop/orderthumbs/7", TestHost.Zip(new Dictionary<string, byte[]> { { "thumb_1.jpg", new byte[1] } }));
 
             App app = TestHost.StartApp();
 
             Shell shell = (Shell)((Grid)app.RootVisual).Children.Single();
             Assert.IsType<ShellViewModel>(shell.DataContext);
-            Assert.Equal(new[] { "ImagingModul", "A", "ShowCart" }, Started);
+            Assert.Equal(new[] { "ImagingModul", "A", "ShowCart 1" }, Started);
         }
 
         [Fact]

@@ -42,9 +42,14 @@ namespace dorteTro.Tests
 
         public static void Write(string path, string text)
         {
+            Write(path, Encoding.UTF8.GetBytes(text));
+        }
+
+        public static void Write(string path, byte[] data)
+        {
             string full = Path.Combine(Server, path);
             Directory.CreateDirectory(Path.GetDirectoryName(full));
-            File.WriteAllText(full, text);
+            File.WriteAllBytes(full, data);
         }
 
         public static string Read(string path)
