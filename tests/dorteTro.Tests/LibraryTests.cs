@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Interactivity;
+using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml.Linq;
 using dorteTro.Base;
@@ -112,6 +113,8 @@ namespace dorteTro.Tests
             Assert.Equal("<styles />", dorteTro.Tools.Resources.GetStream(online, "Styles.xaml").ReadToEnd());
             Assert.True(FileManager.FileExists("STYLES.XAML"));
             Assert.Equal("<styles />", dorteTro.Tools.Resources.GetStream(new SubDealerModel(), "styles.xaml").ReadToEnd());
+            FileManager.SaveString("pickups.xml", "<Pickups />");
+            Assert.Equal("<Pickups />", dorteTro.Tools.Resources.GetStream(online, "pickups.xml").ReadToEnd()); // not in the package: the stored copy
         }
 
         [Fact]
@@ -194,12 +197,16 @@ namespace dorteTro.Tests
             ExtendedTextBlock block = new ExtendedTextBlock { Content = new TextBlock() };
             block.MultiLine = "a/nb";
             Assert.Equal(new[] { "a", null, "b", null }, ((TextBlock)block.Content).Inlines.Select(i => i is Run ? ((Run)i).Text : null));
+            block.MultiLine = "c/nd";
+            Assert.Equal(new[] { "c", null, "d", null }, ((TextBlock)block.Content).Inlines.Select(i => i is Run ? ((Run)i).Text : null));
             block.MultiLine = "plain";
             Assert.Equal("plain", ((TextBlock)block.Content).Text);
 
             Message message = new Message(() => { }, "Shop.Title", "Shop.Title");
             Assert.Equal("Size", message.TextMessage.Text);
             Assert.Equal("Size", message.Title);
+            Assert.Equal("{0} Bilder", new Message(() => { }, "{0} Bilder").TextMessage.Text);
+            Assert.Equal(30, ((RotateTransform)new AdornerRect { Angle = 30 }.RenderTransform).Angle);
 
             TextBlock title = new TextBlock { Text = "Shop.Title" };
             StylizedBehaviors.SetBehaviors(title, new StylizedBehaviorCollection());
@@ -213,6 +220,13 @@ namespace dorteTro.Tests
             image = new OfflineImage { Location = "https://deploy-storage.example/resources/p2.png" };
             Assert.Equal(0, ((BitmapImage)image.image.Source).PixelHeight);
             Assert.False(FileManager.FileExists("p2.cache"));
+
+            // A failed download of an address without extension frees it for the next control.
+            TestHost.Pump(() => image = new OfflineImage { Location = "https://deploy.example/images/p3" });
+            Assert.Null(image.image.Source);
+            TestHost.Write("deploy.example/images/p3", TestHost.Png(4, 3));
+            TestHost.Pump(() => image = new OfflineImage { Location = "https://deploy.example/images/p3" });
+            Assert.Equal(3, ((BitmapImage)image.image.Source).PixelHeight);
         }
     }
 }

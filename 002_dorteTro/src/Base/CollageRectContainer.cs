@@ -56,9 +56,9 @@ namespace dorteTro.Base
         /// </summary>
         public void Animate()
         {
-            // Falls back to a 300 by 300 tile at the origin so the animations always have a usable
-            // target size.
-            if (CollageRect.IsEmpty)
+            // Falls back to a 300 by 300 tile at the origin, also for a rect never assigned, so the
+            // animations always have a usable target size.
+            if (CollageRect.IsEmpty || (CollageRect.Width == 0 && CollageRect.Height == 0))
             {
                 CollageRect = new Rect(0, 0, 300, 300);
             }

@@ -34,9 +34,13 @@ namespace dorteTro.Base
 
             if (data != null)
             {
-                // Reads the bound value by reflection, so the binding path must be one property
-                // name on the data item; a dotted path finds no property.
-                object O = data.GetType().GetProperty(B.ParentBinding.Path.Path).GetValue(data, null);
+                // Reads the bound value by reflection, one property per part of a dotted path; a
+                // binding without a path is bound to the data item itself.
+                object O = data;
+                if (B.ParentBinding.Path != null && B.ParentBinding.Path.Path != "")
+                    foreach (string name in B.ParentBinding.Path.Path.Split('.'))
+                        if (O != null)
+                            O = O.GetType().GetProperty(name).GetValue(O, null);
                 if (O != null)
                 {
                     current = O.ToString();

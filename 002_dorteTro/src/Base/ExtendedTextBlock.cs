@@ -31,13 +31,13 @@ namespace dorteTro.Base
                 // runs "a" and "b", each followed by a LineBreak.
                 newstring = newstring.Replace("/n", "|");
                 string[] array = newstring.Split("|".ToCharArray());
+                B.Inlines.Clear();
                 for (int i = 0; i < array.Length; i++)
                 {
                     Run R = new Run();
                     string S = array[i];
                     R.Text = S;
-                    // Inlines are appended to what is already there, so each change with "/n" adds
-                    // lines instead of replacing them.
+                    // The runs of an earlier value were cleared above, so they are replaced.
                     B.Inlines.Add(R);
                     B.Inlines.Add(new LineBreak());
                 }

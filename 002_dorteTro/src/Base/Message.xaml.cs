@@ -19,14 +19,14 @@ namespace dorteTro.Base
             
             if (!(string.IsNullOrEmpty(messagetext)))
             {
-                if (messageparams == null)
+                if (messageparams == null || messageparams.Length == 0)
                 {
                     TextMessage.Text = Translator.Translate(messagetext);
                 }
                 else
                 {
-                    // A null params array means no format arguments, so the translated text is
-                    // shown without string.Format and any braces in it stay as written.
+                    // Reached only with format arguments; without them the text is shown as
+                    // translated above, and any braces in it stay as written.
                     TextMessage.Text = string.Format(Translator.Translate(messagetext), messageparams);
                 }
                 // The caption is translated only when there is message text; otherwise the window

@@ -45,8 +45,8 @@ namespace dorteTro.Base
 
         void image_Unloaded(object sender, RoutedEventArgs e)
         {
-            if (source != null)
-                ImagesAskingForDownload.Remove(source);
+            if (source != null && ImagesAskingForDownload.ContainsKey(source))
+                ImagesAskingForDownload[source].Remove(this);
 
 
         }
@@ -63,7 +63,7 @@ namespace dorteTro.Base
                 // Requests to this host are moved to https before any use.
                 o.source = o.source.Replace(@"http://deploy-storage.example", @"https://deploy-storage.example");
                 if (string.IsNullOrEmpty(o.source)) return;
-                o.imageName = e.NewValue.ToString().Replace(Path.GetExtension(o.source), ".cache");
+                o.imageName = Path.ChangeExtension(e.NewValue.ToString(), ".cache");
                 o.imageName = o.imageName.Replace(@"http://", "");
                 o.imageName = o.imageName.Replace(@"https://", "");
                 o.imageName = o.imageName.Replace(@"/", "-");
@@ -183,20 +183,17 @@ namespace dorteTro.Base
 
         void wc_OpenReadCompleted(object sender, OpenReadCompletedEventArgs e)
         {
-            // On error the control stays empty and its name stays in LoadingFileNames, so later
-            // controls with this name only wait.
-            if (e.Error != null) return;
-
+            // A failed or empty download leaves imageStream unset: SetImage then shows the cache
+            // file, if any, and the name is freed and the waiting controls served all the same.
             try
             {
-                if (e.Result.Length == 0) return;
-
-                // A single Read may return fewer bytes than asked; data then keeps zeros at its
-                // end.
-                byte[] data = new byte[e.Result.Length];
-                e.Result.Read(data, 0, data.Length);
-                imageStream = new MemoryStream(data);
-                SaveImageInStorage();
+                if (e.Error == null && e.Result.Length > 0)
+                {
+                    byte[] data = new BinaryReader(e.Result).ReadBytes((int)e.Result.Length);
+                    e.Result.Close();
+                    imageStream = new MemoryStream(data);
+                    SaveImageInStorage();
+                }
             }
             catch (Exception ex) { }
             // Remove img from downloadque
@@ -204,7 +201,7 @@ namespace dorteTro.Base
             LoadingFileNames.Remove(this.imageName);
             lock (ImagesDownloaded)
             {
-                if (!ImagesDownloaded.ContainsKey(this.source))
+                if (imageStream != null && !ImagesDownloaded.ContainsKey(this.source))
                     ImagesDownloaded.Add(this.source, this);
             }
             // Waiting controls get the same stream object, so all of them share one Position.

@@ -57,11 +57,12 @@ namespace dorteTro.Base
 
         private void AssociatedObject_Loaded(object sender, RoutedEventArgs e)
         {
-            // Every descendant gets a focus handler, and the last ListBox found by exact type name
-            // is the one used; derived list types are not matched.
+            // Every descendant gets one focus handler, also when loaded again, and the last ListBox
+            // found by exact type name is the one used; derived list types are not matched.
             var fes = AssociatedObject.Descendants();
             foreach (FrameworkElement fe in fes)
             {
+                fe.GotFocus -= this.control_GotFocus;
                 fe.GotFocus += this.control_GotFocus;
                 if (fe.GetType().Name == "ListBox")
                     listbox = fe as ListBox;

@@ -23,6 +23,11 @@ namespace dorteTro.Controls
             _dragData.Add(resizeBottom, new DragData() { CursorAngle = 90.0, DragType = DragType.Size, WidthChange = 0.0, HeightChange = 1.0, HSignInverse = 1.0, VSign = -1.0 });
             _dragData.Add(resizeLeft, new DragData() { CursorAngle = 0.0, DragType = DragType.Size, WidthChange = -1.0, HeightChange = 0.0, HSignInverse = -1.0, VSign = 1.0 });
             _dragData.Add(resizeRight, new DragData() { CursorAngle = 0.0, DragType = DragType.Size, WidthChange = 1.0, HeightChange = 0.0, HSignInverse = 1.0, VSign = -1.0 });
+            // Each rotate thumb sits outside a corner; RotateIsLeft/RotateIsTop name that corner.
+            _dragData.Add(rotate00, new DragData() { CursorAngle = -45.0, DragType = DragType.Rotate });
+            _dragData.Add(rotate10, new DragData() { CursorAngle = 45.0, DragType = DragType.Rotate, RotateIsLeft = false });
+            _dragData.Add(rotate01, new DragData() { CursorAngle = -135.0, DragType = DragType.Rotate, RotateIsTop = false });
+            _dragData.Add(rotate11, new DragData() { CursorAngle = 135.0, DragType = DragType.Rotate, RotateIsLeft = false, RotateIsTop = false });
             // The move thumb carries only DragType; its sign fields stay at defaults because the
             // Move branch never reads them.
             _dragData.Add(thumbMove, new DragData() { CursorAngle = 0.0, DragType = DragType.Move });

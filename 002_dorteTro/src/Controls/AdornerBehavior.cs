@@ -29,7 +29,7 @@ namespace dorteTro.Controls
                 return;
 
             adorner = new Adorner();
-            AdornerRect myAdornerObject;
+            AdornerRect myAdornerObject = null;
             foreach (FrameworkElement frmElement in AssociatedObject.Children)
             {
                 // The adorned object is found by child name "AdornerRect", and its content must be
@@ -47,14 +47,20 @@ namespace dorteTro.Controls
                     adorner.SetAdornedObject(myAdornerObject);
                 }
             }
-            // If no child matched, the adorner is still added but has no adorned object, and its
-            // mouse handlers would throw.
+            // If no child matched, no adorner is added, as its mouse handlers need an adorned
+            // object; a later load can retry.
+            if (myAdornerObject == null)
+            {
+                adorner = null;
+                return;
+            }
             AssociatedObject.Children.Add(adorner);
         }
 
         protected override void OnDetaching()
         {
             base.OnDetaching();
+            AssociatedObject.Loaded -= OnLoaded;
         }
     }
 }

@@ -81,7 +81,10 @@ namespace dorteTro.Controls
         public double AspectMinimum = -1;
         public double AspectMaximum = -1;
 
-        public double Angle { get; set; }
+        /// <summary>
+        /// Kept in the rotate transform, so setting it turns the box.
+        /// </summary>
+        public double Angle { get { return _rotate.Angle; } set { _rotate.Angle = value; } }
 
         public event PropertyChangedEventHandler PropertyChanged;
     }

@@ -20,7 +20,7 @@ namespace dorteTro.Tools
         /// later access.
         /// </summary>
         private static IsolatedStorageFile fso = IsolatedStorageFile.IsEnabled ? IsolatedStorageFile.GetUserStoreForApplication() : null;
-        private static bool IsLocked = false;
+        private static int IsLocked = 0;
         
         /// <summary>
         /// Waits up to about 11 polls of 200 ms (roughly 2.2 s) and then takes the flag anyway, so
@@ -29,9 +29,9 @@ namespace dorteTro.Tools
         public static void Lock()
         {
             int tr = 0;
-            // The check and the set below are separate steps, so two threads can both pass and
-            // hold the flag together.
-            while (IsLocked == true)
+            // The check and the set are one atomic step, so only one thread at a time takes the
+            // flag; after the last poll the flag is left set and taken anyway.
+            while (Interlocked.CompareExchange(ref IsLocked, 1, 0) != 0)
             {
                 Thread.Sleep(200);
                 tr++;
@@ -39,12 +39,11 @@ namespace dorteTro.Tools
                     break;
 
             }
-            IsLocked = true;
         }
 
         public static void UnLock()
         {
-            IsLocked = false;
+            Interlocked.Exchange(ref IsLocked, 0);
         }
 
         public static Boolean HasStorage
@@ -314,8 +313,7 @@ namespace dorteTro.Tools
             if (FileExistsWithOutLock(FileName))
             {
                 Stream inputStream = fso.OpenFile(FileName, FileMode.Open, FileAccess.Read);
-                byte[] content = new byte[inputStream.Length];
-                int l = inputStream.Read(content, 0, content.Length);
+                byte[] content = new BinaryReader(inputStream).ReadBytes((int)inputStream.Length);
                 ms = new MemoryStream(content);
                 ms.Position = 0;
                 inputStream.Close();
@@ -465,12 +463,12 @@ namespace dorteTro.Tools
           }
 
           // Asks for 3000 MB on top of the current quota, e.g. 1 MB now requests 3001 MB; the call
-          // only succeeds from a user-initiated event.
+          // only succeeds from a user-initiated event, and false tells that it was refused.
           long size = 3000;
 
-          fso.IncreaseQuotaTo(size *1024*1024 + fso.Quota );
+          bool increased = fso.IncreaseQuotaTo(size *1024*1024 + fso.Quota );
           UnLock();
-          return true;
+          return increased;
         }
 
         public static void SaveStream(string FileName, Stream stream)

@@ -17,13 +17,14 @@ namespace dorteTro.Tools
             if (subdealer.ConfigStream != null)
             {
                 StreamResourceInfo stream = Application.GetResourceStream(subdealer.ConfigStream, new Uri(ResourceName, UriKind.Relative));
-                // The stored copy is deleted so a resource from the current package replaces it.
-                FileManager.DeleteFile(ResourceName);
 
                 StreamReader sr = null;
 
                 if (stream != null)
                 {
+                    // The stored copy is deleted so the resource from the current package replaces
+                    // it; a package without the resource leaves the stored copy to be read below.
+                    FileManager.DeleteFile(ResourceName);
                     sr = new StreamReader(stream.Stream, true);
                     // If local storage cannot be freed for this size, the package stream is
                     // returned directly without storing.
@@ -43,7 +44,7 @@ namespace dorteTro.Tools
                         FileManager.SaveString(ResourceName, sr.ReadToEnd());
                     }
                 }
-                else
+                else if (sr != null)
                 {
                     return sr;
                 }

@@ -108,6 +108,7 @@ namespace dorteTro.Base.DragDrop
                 uiElement.RemoveHandler(UIElement.MouseLeftButtonUpEvent, new MouseButtonEventHandler(DragSource_MouseLeftButtonUp));
                 uiElement.MouseMove -= new MouseEventHandler(DragSource_MouseMove);
                 uiElement.RemoveHandler(Microsoft.Windows.DragDrop.GiveFeedbackEvent, new GiveFeedbackEventHandler(DragSource_GiveFeedback));
+                uiElement.RemoveHandler(Microsoft.Windows.DragDrop.QueryContinueDragEvent, new QueryContinueDragEventHandler(DragSource_QueryContinueDrag));
                 Microsoft.Windows.DragDrop.DragDropCompleted -= new EventHandler<DragDropCompletedEventArgs>(DragDrop_DragDropCompleted);
             }
         }
@@ -309,8 +310,8 @@ namespace dorteTro.Base.DragDrop
         {
             //GET THE DROP TARGET INTERFACE AND ASK FOR FEEDBACK ON THE DRAG OVER
             IDropTargetInterface dropTargetAdvisor = GetDropTargetInterface(sender as DependencyObject);
-            // Feedback is requested only when the advisor reports that it cannot accept the data.
-            if (dropTargetAdvisor.CanDrop(e.Data) == false)
+            // Feedback is requested only when the advisor reports that it can accept the data.
+            if (dropTargetAdvisor.CanDrop(e.Data) == true)
             {
                 dropTargetAdvisor.GiveFeedBackOnDragOver(sender as FrameworkElement, draggedElement,
                 e.Data, e.Effects);

@@ -139,6 +139,7 @@ namespace dorteTro.Base.Tools
         {
             StreamReader sr = dorteTro.Tools.Resources.GetStream(subdealer, "subdealer.xml");
             string data = sr.ReadToEnd();
+            sr.Close();
             
             // An empty resource leaves the model untouched; a missing child element yields an
             // empty string or 0 through XMLConversion.
@@ -195,14 +196,13 @@ namespace dorteTro.Base.Tools
 
             subdealer.ProgramSettings.CurrentLanguage.Code = XMLConversion.GetStringValueFromNode(language, "Code");
             subdealer.ProgramSettings.CurrentLanguage.Name = XMLConversion.GetStringValueFromNode(language, "Name");
-
-            sr.Close();
         }
 
         private void LoadPickups ()
         {
             StreamReader sr = dorteTro.Tools.Resources.GetStream(subdealer, "pickups.xml");
             string data = sr.ReadToEnd();
+            sr.Close();
 
             if (data == "")
             {
@@ -237,6 +237,7 @@ namespace dorteTro.Base.Tools
         {
             StreamReader sr = dorteTro.Tools.Resources.GetStream(subdealer, "BillingCountries.xml");
             string data = sr.ReadToEnd();
+            sr.Close();
 
             if (data == "")
             {
@@ -265,6 +266,7 @@ namespace dorteTro.Base.Tools
             StreamReader sr = dorteTro.Tools.Resources.GetStream(subdealer, "SUBDEALERSETTINGS.XML");
 
             string data = sr.ReadToEnd();
+            sr.Close();
 
             if(data=="")
             {
@@ -342,11 +344,11 @@ namespace dorteTro.Base.Tools
 
             if (info != null)
             {
-                // A single Read call fills the buffer; the length cast to int limits this to files
-                // under 2 GB.
+                // ReadBytes reads until the whole length has come; the length cast to int limits
+                // this to files under 2 GB.
                 FileSize = (int)info.Stream.Length;
-                b = new byte[FileSize];
-                info.Stream.Read(b, 0, FileSize);
+                b = new BinaryReader(info.Stream).ReadBytes(FileSize);
+                info.Stream.Close();
 
                 FileManager.SaveBytes(iconsetZip, b);
             }
