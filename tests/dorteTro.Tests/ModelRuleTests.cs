@@ -26,14 +26,14 @@ namespace dorteTro.Tests
         public void Address_validation_reports_missing_and_invalid_fields_from_the_texts()
         {
             LoadTexts();
-            AdressBillingModel billing = new AdressBillingModel { SurName = "Muster", Street = "Weg 1", City = "Berlin", ZIP = "123", Country = Germany, Email = "eva@example.shop", Phone = "1" };
+            AdressBillingModel billing = new AdressBillingModel { SurName = "Muster", Street = "Weg 1", City = "Berlin", ZIP = "123", Country = Germany, Email = "eva@example.s", Phone = "1" };
             Assert.Equal("", billing["ZIP"]);
             Assert.Equal("", ((AdressShippingModel)billing).TotalError());
 
             Assert.Equal("Vorname fehlt\nPLZ falsch\nE-Mail falsch", billing.TotalError());
             Assert.Equal("PLZ falsch", billing["ZIP"]);
             billing.ZIP = "10115";
-            billing.Email = "eva@example.museum";
+            billing.Email = "eva@example.shop";
             Assert.Equal("", billing["ZIP"] + billing["Email"]);
             billing.Email = "";
             Assert.Equal("E-Mail falsch", billing["Email"]);
@@ -61,6 +61,11 @@ namespace dorteTro.Tests
             order.PossibleShippingTypes.Add(shopDe);
             order.PossibleShippingTypes.Add(expressAt);
             order.PossibleShippingTypes.Add(homeDe);
+
+            OrderModel early = new OrderModel { FilterZip = "200" }; // filtered before its dealer is known
+            Assert.Null(early.Pickups);
+            early.subdealer = subdealer;
+            Assert.Equal(new[] { "Foto Elbe" }, early.Pickups.Cast<Pickup>().Select(p => p.Name));
 
             Assert.Equal(Visibility.Collapsed, order.PickupsVisibility);
             order.HomeShopType = homeDe;

@@ -19,9 +19,9 @@ namespace dorteTro.Infrastructure.Contracts.Models
 
         public AdressBillingModel()
         {
-            // The top-level domain must be 1 to 3 digits, 2 to 3 letters, or one of the listed
-            // long names, so an address ending in four letters such as ".shop" is rejected.
-            EmailValidation = @"^[_a-zA-Z0-9-]+(\.[_a-zA-Z0-9-]+)*@[a-zA-Z0-9-]+(\.[a-zA-Z0-9-]+)*\.(([0-9]{1,3})|([a-zA-Z]{2,3})|(aero|coop|info|museum|name))$";
+            // The top-level domain must be 1 to 3 digits or at least 2 letters, such as ".de" or
+            // ".shop".
+            EmailValidation = @"^[_a-zA-Z0-9-]+(\.[_a-zA-Z0-9-]+)*@[a-zA-Z0-9-]+(\.[a-zA-Z0-9-]+)*\.(([0-9]{1,3})|([a-zA-Z]{2,})|(aero|coop|info|museum|name))$";
         } // Default-Konstruktor
 
         public int CustomerID { get; set; }								// interne Kundennummer
@@ -122,7 +122,8 @@ namespace dorteTro.Infrastructure.Contracts.Models
                         }
                     }
                     break;
-                // Name, city and street only need to be non-empty; their content is not checked.
+                // Name, city, street and phone only need to be non-empty; their content is not
+                // checked.
                 case "FirstName":
                     if (String.IsNullOrEmpty(FirstName))
                     {
@@ -145,6 +146,12 @@ namespace dorteTro.Infrastructure.Contracts.Models
                     if (String.IsNullOrEmpty(Street))
                     {
                         error = Translator.TranslationHelper(@"DorteTro.Messages.AdressModel.StreetMissing", "");
+                    }
+                    break;
+                case "Phone":
+                    if (String.IsNullOrEmpty(Phone))
+                    {
+                        error = Translator.TranslationHelper(@"DorteTro.Messages.AdressModel.PhoneMissing", "");
                     }
                     break;
             }

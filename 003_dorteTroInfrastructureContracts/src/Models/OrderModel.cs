@@ -48,7 +48,7 @@ namespace dorteTro.Infrastructure.Contracts.Models {
                 // Each filter setter refreshes Pickups, which runs pickups_Filter again over every
                 // pickup point of the subdealer.
                 filterZIP = value;
-                Pickups.Refresh();
+                if (Pickups != null) Pickups.Refresh();
             }
         }
         private string filterCity;                   
@@ -60,7 +60,7 @@ namespace dorteTro.Infrastructure.Contracts.Models {
             }
             set {
                 filterCity = value;
-                Pickups.Refresh();
+                if (Pickups != null) Pickups.Refresh();
             }
         }
         private string filterName;
@@ -72,7 +72,7 @@ namespace dorteTro.Infrastructure.Contracts.Models {
             }
             set {
                 filterName = value;
-                Pickups.Refresh();
+                if (Pickups != null) Pickups.Refresh();
             }
         }
         private string filterStreet;                        
@@ -84,7 +84,7 @@ namespace dorteTro.Infrastructure.Contracts.Models {
             }
             set {
                 filterStreet = value;
-                Pickups.Refresh();
+                if (Pickups != null) Pickups.Refresh();
             }
         }
         // a string with the order number
@@ -234,8 +234,8 @@ namespace dorteTro.Infrastructure.Contracts.Models {
         // a list of all the pick up points available
         private CollectionViewSource pickups;        
         /// <summary>
-        /// The view source is created once, on the first read after subdealer is set. Assigning
-        /// another subdealer later does not rebuild it.
+        /// The view source is created once, on the first read after subdealer is set; before that
+        /// there is no view. Assigning another subdealer later does not rebuild it.
         /// </summary>
         [XmlIgnore]
         public System.ComponentModel.ICollectionView Pickups {
@@ -245,7 +245,7 @@ namespace dorteTro.Infrastructure.Contracts.Models {
                     pickups.Source = subdealer.Pickups;
                     pickups.Filter += new FilterEventHandler(pickups_Filter);
                 }
-                return pickups.View;
+                return pickups != null ? pickups.View : null;
             }
         }
         /// <summary>

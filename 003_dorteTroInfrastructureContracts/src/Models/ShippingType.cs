@@ -57,5 +57,13 @@ namespace dorteTro.Infrastructure.Contracts.Models
                 return false;
             return true;
         }
+
+        /// <summary>
+        /// Built from the same three values as Equals, so equal types share a hash code.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return Price.GetHashCode() ^ Type.GetHashCode() ^ (InternalName == null ? 0 : InternalName.GetHashCode());
+        }
     }
 }
