@@ -8,7 +8,6 @@ using System.Windows.Browser;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using System.Windows.Resources;
 using ICSharpCode.SharpZipLib.Zip;
 using dorteTro.Base.Tools;
 using dorteTro.Infrastructure.Contracts;
@@ -217,8 +216,7 @@ namespace dorteTro {
             {
                 try
                 {
-                    StreamResourceInfo stream_info = new StreamResourceInfo(e.Result, "");
-                    ZipInputStream zipstream = new ZipInputStream(stream_info.Stream);
+                    ZipInputStream zipstream = new ZipInputStream(e.Result);
                     ZipEntry entry = zipstream.GetNextEntry();
                     while (entry != null)
                     {
@@ -259,7 +257,7 @@ namespace dorteTro {
             Image o = (Image)sender;
             // Fixes the height to the image's pixel height once it is known, so the image is not
             // stretched to fill the grid.
-            o.Height = (double)((BitmapImage)o.Source).PixelHeight;
+            o.Height = ((BitmapImage)o.Source).PixelHeight;
 
 
         }

@@ -226,7 +226,7 @@ namespace dorteTro
             {
                 // The editor module is added only with "modus=colors" in the page query string.
                 if (HtmlPage.Document.QueryString != null)
-                    paint = HtmlPage.Document.QueryString.ContainsKey("modus") && (HtmlPage.Document.QueryString["modus"]).ToString().Equals("colors");
+                    paint = HtmlPage.Document.QueryString.ContainsKey("modus") && HtmlPage.Document.QueryString["modus"].Equals("colors");
             }
 
             if (paint)

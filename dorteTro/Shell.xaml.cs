@@ -46,7 +46,7 @@ namespace dorteTro
                 // Resize the browser host when the rendered content is taller than the layout
                 if (CustomRenderSize != LayoutRoot.RenderSize.Height)
                 {
-                    CustomRenderSize = (double)LayoutRoot.RenderSize.Height;
+                    CustomRenderSize = LayoutRoot.RenderSize.Height;
                     if (CustomRenderSize > LayoutRoot.ActualHeight)
                         HtmlPage.Window.Invoke("setSilverlightSize", CustomRenderSize);
                 }

@@ -434,7 +434,7 @@ namespace dorteTro.Base.DragDrop
                         Image defaultimage = new Image();
                         // With no image from the advisor, the preview is a snapshot of the element
                         // rendered with its own RenderTransform.
-                        defaultimage.Source = new WriteableBitmap(draggedElement as UIElement, (draggedElement as UIElement).RenderTransform);
+                        defaultimage.Source = new WriteableBitmap(draggedElement, draggedElement.RenderTransform);
                         defaultimage.Width = draggedElement.ActualWidth;
                         defaultimage.Height = draggedElement.ActualHeight;
 

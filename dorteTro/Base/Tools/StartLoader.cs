@@ -102,7 +102,7 @@ namespace dorteTro.Base.Tools
             // colors_debug.xaml copy in local storage, made once from colors.xaml and kept on
             // later starts.
             if(!Application.Current.IsRunningOutOfBrowser && HtmlPage.Document.QueryString!=null)
-                debugColor=(HtmlPage.Document.QueryString.ContainsKey("modus") && ((string)HtmlPage.Document.QueryString["modus"]).ToString().Equals("colors"));
+                debugColor=(HtmlPage.Document.QueryString.ContainsKey("modus") && HtmlPage.Document.QueryString["modus"].Equals("colors"));
 
             StreamReader sr = dorteTro.Tools.Resources.GetStream(subdealer, "colors.xaml");
             if(debugColor)
