@@ -155,8 +155,8 @@ namespace dorteTro.Infrastructure.Contracts.Models
         {
             get
             {
-                // The wrap view shows only for the default enum value; every other mode hides it.
-                if (viewMode != default(OrderViewModeEnum))
+                // The wrap view shows only for WrapPanel, the default mode; every other mode hides it.
+                if (viewMode != OrderViewModeEnum.WrapPanel)
                     return Visibility.Collapsed;
                 else
                     return Visibility.Visible;

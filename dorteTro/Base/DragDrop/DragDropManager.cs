@@ -411,7 +411,7 @@ namespace dorteTro.Base.DragDrop
             // Only one preview can exist at a time; a second call does nothing while one is open.
             if (dragdropWindow == null)
             {
-                if (draggedElement != null && draggedElement != null) //the null check is a hack. typically after control over to parent when start dragging popup is closed when mouse up.
+                if (draggedElement != null) //the null check is a hack. typically after control over to parent when start dragging popup is closed when mouse up.
                 {
                     dragdropWindow = new Popup();
 
