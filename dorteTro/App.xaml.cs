@@ -34,7 +34,7 @@ namespace dorteTro {
         #endregion
         #region Member Variables
         public string Source { get; set; }
-        private string subdealer = "";
+        private string subDealerID = "";
         SubDealerModel Subdealer;
         #endregion
         #region Basic Application Control
@@ -102,9 +102,9 @@ namespace dorteTro {
             // The sub-dealer id is the third underscore-separated part of the first out-of-browser
             // icon's file name. For example, an icon named "icon_64_12.png" gives "12". A name
             // with fewer than two underscores throws IndexOutOfRangeException.
-            subdealer = Deployment.Current.OutOfBrowserSettings.Icons[0].Source.OriginalString;
-            subdealer = System.IO.Path.GetFileNameWithoutExtension(subdealer);
-            subdealer = subdealer.Split("_".ToCharArray())[2];
+            subDealerID = Deployment.Current.OutOfBrowserSettings.Icons[0].Source.OriginalString;
+            subDealerID = System.IO.Path.GetFileNameWithoutExtension(subDealerID);
+            subDealerID = subDealerID.Split("_".ToCharArray())[2];
 
             // Reordering is only possible in the browser, because it needs the page query string.
             if (!Application.Current.IsRunningOutOfBrowser)
@@ -133,7 +133,7 @@ namespace dorteTro {
 
             Subdealer = new SubDealerModel();
             // Convert.ToInt32 throws on anything that is not numeric.
-            Subdealer.Data.SubDealerID = Convert.ToInt32(subdealer);
+            Subdealer.Data.SubDealerID = Convert.ToInt32(subDealerID);
             StartClientDownload();
         }
 

@@ -147,14 +147,14 @@ namespace dorteTro
 
             this.Container.Compose(batch);
 
-            MefModuleManager a = (MefModuleManager)Container.GetExportedValue<IModuleManager>();
+            MefModuleManager moduleManager = (MefModuleManager)Container.GetExportedValue<IModuleManager>();
             // Modules run offline-capable except under a debugger. Packages that were not saved
             // come back through StreamNotSaved.
-            a.Offline = true;
+            moduleManager.Offline = true;
             if (System.Diagnostics.Debugger.IsAttached)
-                a.Offline = false;
+                moduleManager.Offline = false;
 
-            a.MefXapModuleTypeLoader.StreamNotSaved += new EventHandler<OpenReadCompletedEventArgs>(MefXapModuleTypeLoader_StreamNotSaved);
+            moduleManager.MefXapModuleTypeLoader.StreamNotSaved += new EventHandler<OpenReadCompletedEventArgs>(MefXapModuleTypeLoader_StreamNotSaved);
             
         }
 

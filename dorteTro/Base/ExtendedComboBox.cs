@@ -48,16 +48,16 @@ namespace dorteTro.Base
                 }
             }
 
-            Collection<string> o = new Collection<string>();
+            Collection<string> items = new Collection<string>();
 
             // Example: "Yes;No" gives two items; an empty segment is passed to the translator as
             // well. A null TranslationItems throws here.
             foreach (string s in TranslationItems.Split(";".ToCharArray()))
             {
 
-                o.Add(dorteTro.Tools.Translator.Translate(s, ""));
+                items.Add(dorteTro.Tools.Translator.Translate(s, ""));
             }
-            this.ItemsSource = o;
+            this.ItemsSource = items;
 
 
             // The bound value is compared with the translated text, so it is selected only when it

@@ -506,12 +506,12 @@ namespace dorteTro.Tools
         public static IEnumerable<string> GetImagesFiles()
         {
             Lock();
-            var F2Delete = new List<string>();
+            var ImageFiles = new List<string>();
 
             if (!HasStorage)
             {
                 UnLock();
-                return F2Delete;
+                return ImageFiles;
             }
 
 
@@ -520,13 +520,13 @@ namespace dorteTro.Tools
             {
                 if (IsImageFile(t))
                 {
-                    F2Delete.Add(t);
+                    ImageFiles.Add(t);
                 }
             }
 
 
             UnLock();
-            return F2Delete;
+            return ImageFiles;
         }
 
 
